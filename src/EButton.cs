@@ -1,0 +1,4 @@
+public enum EButton
+{
+    Jump = 0,
+}
