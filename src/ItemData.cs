@@ -41,7 +41,7 @@ public class ItemData : ScriptableObject
     }
 
     /// <summary>
-    /// Phases 0, 1 and 4 have their own pools. Every other index draws from allItems.
+    /// Phases 0, 1 and 3 have their own pools. Every other index draws from allItems.
     /// </summary>
     public Item GetItemForPhase(int phase)
     {
@@ -52,7 +52,7 @@ public class ItemData : ScriptableObject
         {
             return GetPhaseTwoItem();
         }
-        else if(phase == 4)
+        else if(phase == 3)
         {
             return GetPhaseFourItem();
         }
