@@ -78,7 +78,7 @@ public static class Program
     {
         if (c is Image image && image.sprite != null)
         {
-            return $"Image({image.sprite.name})";
+            return $"Image({image.sprite.name} {image.color})";
         }
         return c is Text text ? $"Text({text.text})" : c.GetType().Name;
     }

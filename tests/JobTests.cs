@@ -92,4 +92,124 @@ public class JobTests : Play
         Assert.Contains("[text] MessagePrompt: Get ready\n", output.ToString());
         Assert.Contains("[text] MessagePrompt: Day 2\n", output.ToString());
     }
+
+    [Fact]
+    public void PlayerWalksRelativeToTheCameraJumpsAndIsFollowed()
+    {
+        Load(1);
+        Run("hold D", "wait 1", "release D");
+        var player = Player.Instance.transform;
+        Assert.InRange(player.position.x, 4f, 5.5f);
+        Assert.InRange(player.forward.x, 0.99f, 1.01f);
+        Run("wait 2");
+        Assert.Equal(player.position.x, GameCamera.Instance.transform.position.x, 1);
+        Assert.Equal(0f, GameCamera.Instance.transform.position.y);
+        Run("press Space", "wait 0.1");
+        Assert.True(player.position.y > 0.3f);
+        Run("wait 0.5");
+        Assert.Equal(0f, player.position.y);
+    }
+
+    [Fact]
+    public void CarriedItemsSnapToTheSlotAndSellItsOrder()
+    {
+        Load(1);
+        Run("wait 9");
+        var (npc, slot) = Waiting().Single();
+        var wanted = npc.Order.items.Where(i => i != null).ToArray();
+        Player.Instance.transform.position = slot.transform.position + new Vector3(0f, 0f, -2.5f);
+        var placed = wanted.Select(i => i.Spawn(Player.Instance.transform.position - Vector3.forward, null)).ToArray();
+        for (int i = 0; i < wanted.Length; i++)
+        {
+            Run("press Mouse0");
+            var held = Manipulator.Instance.heldRigidbody.GetComponent<Item>();
+            Assert.True(held.outline.enabled);
+            Run("press Mouse0");
+            Assert.False(held.outline.enabled);
+        }
+        Assert.Equal(100 * wanted.Length, ShopCounter.Instance.Score);
+        Assert.Contains($"[text] Score: ${100 * wanted.Length}\n", output.ToString());
+        Assert.All(placed, i => Assert.Equal(npc.transform, i.transform.parent));
+        Assert.Equal(NPCAI.State.LEAVE, npc.AI.CurrentState);
+        Assert.NotNull(Find("OrderCompleteFX(Clone)"));
+        Run("wait 1.9");
+        Assert.False(slot.Open);
+        Run("wait 0.2");
+        Assert.True(slot.Open);
+    }
+
+    [Fact]
+    public void NumberKeysOutlineWhatASlotStillWants()
+    {
+        Load(1);
+        Run("wait 9");
+        var (npc, slot) = Waiting().Single();
+        var order = npc.Order.items.Where(i => i != null).ToArray();
+        var other = ItemBundleSpawner.Instance.itemData.allItems.First(p => !order.Any(i => i.shape == p.shape && i.color == p.color));
+        var wanted = order[0].Spawn(new Vector3(-5f, 0f, -3f), null);
+        var unwanted = other.Spawn(new Vector3(-3f, 0f, -3f), null);
+        string key = "Alpha" + (ShopCounter.Instance.Slots.IndexOf(slot) + 1);
+        Run("wait 0.1", "hold " + key);
+        Assert.True(wanted.outline.enabled);
+        Assert.False(unwanted.outline.enabled);
+        Run("release " + key);
+        Assert.False(wanted.outline.enabled);
+        Run("hold F");
+        Assert.True(wanted.outline.enabled);
+        Run("release F");
+    }
+
+    [Fact]
+    public void LeverOpensTheBundlePopupAndTheChosenBundleDrops()
+    {
+        Load(1);
+        Run("press Mouse0", "wait 0.1");
+        Assert.Equal(0f, Time.timeScale);
+        Assert.Equal("3", Count(output.ToString(), "[text] Price: $"));
+        Assert.NotNull(Find("Bundle3").GetComponentInChildren<Image>().sprite);
+        Run("click Bundle2", "wait 1");
+        Assert.Equal(1f, Time.timeScale);
+        Assert.Null(Find("BundlePopup(Clone)"));
+        var dropped = Find("ItemSpawner").GetComponentsInChildren<Item>();
+        Assert.Equal(5, dropped.Length);
+        Assert.Contains(ItemBundleSpawner.Instance.itemData.keyItems, k => k.shape == dropped[0].shape && k.color == dropped[0].color);
+    }
+
+    [Fact]
+    public void DynamiteGoesOffInTheHandsAndPushesWhatIsNear()
+    {
+        Load(1);
+        var items = ItemBundleSpawner.Instance.itemData.allItems;
+        var box = items[0].Spawn(new Vector3(2f, 0f, -1f), null);
+        items[6].Spawn(new Vector3(0f, 0f, -1f), null);
+        Run("press Mouse0", "wait 14.5");
+        var dynamite = Manipulator.Instance.heldRigidbody;
+        Assert.NotNull(dynamite.GetComponent<Dynamite>());
+        Run("wait 0.6");
+        Assert.True(dynamite == null);
+        Assert.True(Manipulator.Instance.heldRigidbody == null);
+        Assert.Contains("[sound] explosion", output.ToString());
+        Assert.True(box.transform.position.x > 2.2f);
+        Assert.NotEqual(new Vector3(0f, 12f, -10f), CameraShaker.Instance.transform.localPosition);
+        Run("wait 3");
+        Assert.Equal(new Vector3(0f, 12f, -10f), CameraShaker.Instance.transform.localPosition);
+    }
+
+    [Fact]
+    public void FullQueueMeterEndsTheGameUntilRetry()
+    {
+        Load(1);
+        Run("press Escape");
+        Assert.NotNull(Find("MainMenu"));
+        Load(1);
+        Run("wait 6");
+        Assert.NotNull(Find("QueueMeter"));
+        Run("wait 80");
+        Assert.Equal(0f, Time.timeScale);
+        Assert.StartsWith("You made it to round <color=orange>1</color> and sold <color=orange>0</color>", Find("EndScore").GetComponent<Text>().text);
+        Assert.Contains("[text] QueueMessage: ", output.ToString());
+        Run("click Retry");
+        Assert.Equal(1f, Time.timeScale);
+        Assert.Null(Find("GameOver"));
+    }
 }
