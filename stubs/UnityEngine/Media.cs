@@ -20,8 +20,6 @@ namespace UnityEngine
         public void SetFloat(string name, float value) { floats[name] = value; }
         public float GetFloat(string name) { return floats.TryGetValue(name ?? string.Empty, out float v) ? v : 0f; }
         public void SetTrigger(string name) { triggers.Add(name); }
-        public bool GetTrigger(string name) { return triggers.Contains(name); }
-        public void ResetTrigger(string name) { triggers.Remove(name); }
 
         internal void Advance()
         {
@@ -156,20 +154,16 @@ namespace UnityEngine
     {
     }
 
-    public class PropertyAttribute : Attribute
-    {
-    }
-
-    public class RangeAttribute : PropertyAttribute
+    public class RangeAttribute : Attribute
     {
         public RangeAttribute(float min, float max) { }
     }
 
-    public class SpaceAttribute : PropertyAttribute
+    public class SpaceAttribute : Attribute
     {
     }
 
-    public class HeaderAttribute : PropertyAttribute
+    public class HeaderAttribute : Attribute
     {
         public HeaderAttribute(string header) { }
     }
