@@ -85,7 +85,7 @@ public class AudioManager : Singleton<AudioManager>
 	public static void AddScene(AudioScene scene)
 	{
 		Instance.m_Scenes.Add(scene);
-		Instance.m_Scenes.Sort((a, b) => a.CompareTo(b));
+		Instance.m_Scenes.Sort();
 		Instance.UpdateMusic();
 	}
 

@@ -85,7 +85,7 @@ namespace UnityEngine
             }
             int index = pendingScene;
             pendingScene = -1;
-            foreach (var g in objects.Where(g => g.transform.parent == null).ToList())
+            foreach (var g in objects.Where(g => g.transform.parent == null).Reverse().ToList())
             {
                 DestroyNow(g);
             }
