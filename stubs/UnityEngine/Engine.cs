@@ -18,7 +18,7 @@ namespace UnityEngine
         internal static int pendingScene = -1;
         internal static int frame;
 
-        public static IEnumerable<GameObject> Objects { get { return objects.Where(g => !g.destroyed); } }
+        public static IEnumerable<GameObject> Objects { get { return objects; } }
 
         public static void RegisterScene(int index, Action build) { scenes[index] = build; }
 
