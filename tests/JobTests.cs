@@ -9,7 +9,7 @@ using Xunit;
 /// </summary>
 public class JobTests : Play
 {
-    private static string Count(string text, string line) { return text.Split('\n').Count(l => l.StartsWith(line)).ToString(); }
+    private int Printed(string line) { return output.ToString().Split('\n').Count(l => l.StartsWith(line)); }
 
     [Fact]
     public void MainMenuDropsSixBundlesThenAKeyOpensTheShop()
@@ -17,7 +17,7 @@ public class JobTests : Play
         Load(0);
         Run("press Return", "wait 28");
         Assert.NotNull(Find("MainMenu"));
-        Assert.Equal("30", (Item.All.Count + int.Parse(Count(output.ToString(), "[sound] explosion"))).ToString());
+        Assert.Equal(30, Item.All.Count + Printed("[sound] explosion"));
         Run("press Mouse0");
         Assert.Null(ShopCounter.Instance);
         Run("press Return");
@@ -44,7 +44,7 @@ public class JobTests : Play
         Load(0);
         Run("click SoundToggle", "click SoundToggle");
         Assert.Contains("[sound] menu music", output.ToString());
-        Assert.Equal("2", Count(output.ToString(), "[sound] toggle click"));
+        Assert.Equal(2, Printed("[sound] toggle click"));
         var handle = AudioManager.Instance.Play(Find("AudioManager").GetComponent<AudioScene>().Music);
         handle.Pause();
         Assert.False(handle.IsPlaying);
@@ -113,9 +113,7 @@ public class JobTests : Play
     [Fact]
     public void CarriedItemsSnapToTheSlotAndSellItsOrder()
     {
-        Load(1);
-        Run("wait 9");
-        var (npc, slot) = Waiting().Single();
+        var (npc, slot) = FirstCustomerAtTheCounter();
         var wanted = npc.Order.items.Where(i => i != null).ToArray();
         Player.Instance.transform.position = slot.transform.position + new Vector3(0f, 0f, -2.5f);
         var placed = wanted.Select(i => i.Spawn(Player.Instance.transform.position - Vector3.forward, null)).ToArray();
@@ -141,9 +139,7 @@ public class JobTests : Play
     [Fact]
     public void NumberKeysOutlineWhatASlotStillWants()
     {
-        Load(1);
-        Run("wait 9");
-        var (npc, slot) = Waiting().Single();
+        var (npc, slot) = FirstCustomerAtTheCounter();
         var order = npc.Order.items.Where(i => i != null).ToArray();
         var other = ItemBundleSpawner.Instance.itemData.allItems.First(p => !order.Any(i => i.shape == p.shape && i.color == p.color));
         var wanted = order[0].Spawn(new Vector3(-5f, 0f, -3f), null);
@@ -165,7 +161,7 @@ public class JobTests : Play
         Load(1);
         Run("press Mouse0", "wait 0.1");
         Assert.Equal(0f, Time.timeScale);
-        Assert.Equal("3", Count(output.ToString(), "[text] Price: $"));
+        Assert.Equal(3, Printed("[text] Price: $"));
         Assert.NotNull(Find("Bundle3").GetComponentInChildren<Image>().sprite);
         Run("click Bundle2", "wait 1");
         Assert.Equal(1f, Time.timeScale);

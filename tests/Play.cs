@@ -42,6 +42,13 @@ public abstract class Play
         target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
     }
 
+    protected (NPC npc, ShopCounterSlot slot) FirstCustomerAtTheCounter()
+    {
+        Load(1);
+        Run("wait 9");
+        return Waiting().Single();
+    }
+
     /// <summary>
     /// Customers waiting at the counter, each with the slot it stands at.
     /// </summary>

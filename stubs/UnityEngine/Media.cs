@@ -9,7 +9,6 @@ namespace UnityEngine
     public class Animator : MonoBehaviour
     {
         private readonly Dictionary<string, float> floats = new Dictionary<string, float>();
-        private readonly HashSet<string> triggers = new HashSet<string>();
 
         /// <summary>Placeholder root motion: forward x rootMotionSpeed x the float rootMotionParameter.</summary>
         public float rootMotionSpeed;
@@ -19,7 +18,8 @@ namespace UnityEngine
 
         public void SetFloat(string name, float value) { floats[name] = value; }
         public float GetFloat(string name) { return floats.TryGetValue(name ?? string.Empty, out float v) ? v : 0f; }
-        public void SetTrigger(string name) { triggers.Add(name); }
+        /// <summary>No state machine reads triggers here, so setting one changes nothing.</summary>
+        public void SetTrigger(string name) { }
 
         internal void Advance()
         {
