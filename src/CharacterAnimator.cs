@@ -107,6 +107,7 @@ public class CharacterAnimator : MonoBehaviour
 			// instead of accumulating.
 			verticalVelocity = gravity*Time.deltaTime;
 			jumpVelocity = Vector3.zero;
+			velocity = Vector3.zero;
 			animator.SetFloat("VelocityY", 0);
 			// Land only triggers after more than 0.1 s without ground contact.
 			if (Time.time - lastGroundedTime > 0.1f)
@@ -123,7 +124,7 @@ public class CharacterAnimator : MonoBehaviour
 			
 			animator.SetFloat("VelocityY", verticalVelocityAbs);
 
-			jumpVelocity = Player.Instance.NormalizedAxes*playerData.jumpHorizontalSpeed;
+			velocity = Player.Instance.NormalizedAxes*playerData.jumpHorizontalSpeed;
 		}
 
 		// A jump is allowed up to 0.133 s after the last ground contact, and only once the body

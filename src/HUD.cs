@@ -70,15 +70,19 @@ public class HUD : Singleton<HUD>
 
         // While the cool-off lasts, the meter drains by 0.1/s. Cool-off runs down 3x faster than
         // real time, so each completed order's 2 s lasts about 0.67 s.
+        float prev = discontent;
         if (discontentCoolOffTime > 0f)
         {
             discontent -= Time.deltaTime * 0.1f;
             discontent = Mathf.Clamp01(discontent);
             discontentCoolOffTime -= Time.deltaTime * 3f;
+            if (prev > 0.2f && discontent < 0.2f)
+            {
+                queueMeterMessage.text = "Business as usual";
+            }
         }
         else
         {
-            float prev = discontent;
             // Example: 5 open orders give 0.25 * 0.1 = 0.025/s, so the meter fills from empty in
             // 40 s.
             discontent += growthRate * Time.deltaTime * discontentGrowRate;

@@ -125,7 +125,7 @@ public class ShopCounter : Singleton<ShopCounter>
                         // Seeds the elapsed time for the next day with the new phase's interval
                         // times the curve at 0, so the first order of the next day comes out right
                         // away.
-                        elapsed = phases[phaseIndex].interval * phase.intensity.Evaluate(0f);
+                        elapsed = phases[phaseIndex].interval * phases[phaseIndex].intensity.Evaluate(0f);
                         done = true;
                         break;
                     }

@@ -116,17 +116,19 @@ public class ShopCounterSlot : MonoBehaviour
                 Destroy(collider);
                 el.transform.SetParent(npc.transform);
 
-                // Spreads the items 1.5 units apart per index in front of the NPC but keeps each
+                // Spreads the items 1.5 units apart per index in front of the NPC, upwards from each
                 // item's current height.
                 Vector3 offset = npc.transform.position + npc.transform.forward + Vector3.up * i * 1.5f;
-                offset = new Vector3(offset.x, test[i].transform.position.y, offset.z);
+                offset = new Vector3(offset.x, test[i].transform.position.y + i * 1.5f, offset.z);
                 el.transform.position = offset;
             }
 
             npc.CompleteOrder();
             ui.Hide();
             OpenForNextNPC();
-            return order;
+            var soldOrder = order;
+            order = null;
+            return soldOrder;
         }
 
         return null;

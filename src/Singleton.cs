@@ -40,7 +40,10 @@ public abstract class Singleton<T> : MonoBehaviour where T : Singleton<T>
 
     public void OnDestroy()
     {
-        instance = null;
+        if (instance == this)
+        {
+            instance = null;
+        }
     }
 
     public static IEnumerator WaitUntilInitialized()

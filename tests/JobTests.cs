@@ -63,6 +63,8 @@ public class JobTests : Play
     public void DayIssuesOrdersToCustomersAndEndsWhenAllAreSold()
     {
         Load(1);
+        var phases = (Phase[])typeof(ShopCounter).GetField("phases", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(ShopCounter.Instance);
+        phases[1].intensity = new AnimationCurve(new Keyframe(0f, 2f), new Keyframe(1f, 1f));
         Run("wait 3.2");
         Assert.Equal("Day 1", Find("MessagePrompt").GetComponent<Text>().text);
         Run("wait 5");
@@ -78,11 +80,9 @@ public class JobTests : Play
         {
             foreach (var waiting in Waiting())
             {
-                foreach (var item in waiting.npc.Order.items.Where(i => i != null))
-                {
-                    item.Spawn(waiting.slot.transform.position, null);
-                }
+                var sold = waiting.npc.Order.items.Where(i => i != null).Select(i => i.Spawn(waiting.slot.transform.position, null)).ToArray();
                 ShopCounter.Instance.OnItemPlaced(null);
+                Assert.Equal(sold.Length, sold.Select(i => i.transform.position).Distinct().Count());
             }
             Run("wait 8");
         }
@@ -91,6 +91,8 @@ public class JobTests : Play
         Assert.Equal(1, ShopCounter.Instance.PhaseIndex);
         Assert.Contains("[text] MessagePrompt: Get ready\n", output.ToString());
         Assert.Contains("[text] MessagePrompt: Day 2\n", output.ToString());
+        Run("wait 2");
+        Assert.Single(ShopCounter.Instance.pendingOrders);
     }
 
     [Fact]
@@ -104,8 +106,11 @@ public class JobTests : Play
         Run("wait 2");
         Assert.Equal(player.position.x, GameCamera.Instance.transform.position.x, 1);
         Assert.Equal(0f, GameCamera.Instance.transform.position.y);
-        Run("press Space", "wait 0.1");
+        Run("hold D", "press Space");
+        float takeOff = player.position.x;
+        Run("wait 0.1", "release D");
         Assert.True(player.position.y > 0.3f);
+        Assert.True(player.position.x - takeOff > 0.9f);
         Run("wait 0.5");
         Assert.Equal(0f, player.position.y);
     }
@@ -125,6 +130,12 @@ public class JobTests : Play
             Run("press Mouse0");
             Assert.False(held.outline.enabled);
         }
+        Assert.Equal(100 * wanted.Length, ShopCounter.Instance.Score);
+        foreach (var item in wanted)
+        {
+            item.Spawn(slot.transform.position, null);
+        }
+        ShopCounter.Instance.OnItemPlaced(null);
         Assert.Equal(100 * wanted.Length, ShopCounter.Instance.Score);
         Assert.Contains($"[text] Score: ${100 * wanted.Length}\n", output.ToString());
         Assert.All(placed, i => Assert.Equal(npc.transform, i.transform.parent));
@@ -200,6 +211,10 @@ public class JobTests : Play
         Load(1);
         Run("wait 6");
         Assert.NotNull(Find("QueueMeter"));
+        Run("wait 25");
+        HUD.Instance.AddDiscontentCoolOffTime(6f);
+        Run("wait 2.1");
+        Assert.EndsWith("[text] QueueMessage: Business as usual\n", output.ToString());
         Run("wait 80");
         Assert.Equal(0f, Time.timeScale);
         Assert.StartsWith("You made it to round <color=orange>1</color> and sold <color=orange>0</color>", Find("EndScore").GetComponent<Text>().text);
