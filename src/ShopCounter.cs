@@ -115,9 +115,9 @@ public class ShopCounter : Singleton<ShopCounter>
                     {
                                                 
                         //next phase
-                        Singleton<HUD>.Instance.ShowMessage(("Day Complete"));
+                        Singleton<HUD>.Instance.ShowMessage("Day Complete");
                         yield return new WaitForSeconds(3f);
-                        Singleton<HUD>.Instance.ShowMessage(("Get ready"));
+                        Singleton<HUD>.Instance.ShowMessage("Get ready");
                         yield return new WaitForSeconds(5f); 
                         // The last phase repeats once it is reached. Days keep counting up, but
                         // the phase stays at phases.Length-1.
@@ -140,7 +140,7 @@ public class ShopCounter : Singleton<ShopCounter>
 
                 // Progress through the day from 0 to 1. With orderCount 10 and 4 orders issued,
                 // the intensity curve is sampled at 0.4 to scale the gap before the next order.
-                float ordersNorm = (float)issuedOrders / (float)phase.orderCount;
+                float ordersNorm = (float)issuedOrders / phase.orderCount;
                 float interv = phase.intensity.Evaluate(ordersNorm) * phase.interval;
 
                 if (elapsed >= interv)
@@ -197,18 +197,16 @@ public class ShopCounter : Singleton<ShopCounter>
     /// </summary>
     public void OnItemPlaced(Item item)
     {
-        //3 : has any freeslot:
-        //3a : true recognize the whole order as sold for X bucks, and take the 3 items off of the screen, dresspae and deliver them to the NPC holding the order
         for (int i = 0; i < slots.Length; i++)
         {
-            var slot = slots[i].TryFreeSlot(slotSize);
-            if (slot != null)
+            var soldOrder = slots[i].TryFreeSlot(slotSize);
+            if (soldOrder != null)
             {
                 int pointsReceived = 0;
                 int itemsSold = 0;
-                for (int j = 0; j < slot.items.Length; j++)
+                for (int j = 0; j < soldOrder.items.Length; j++)
                 {
-                    if(slot.items[j] == null)
+                    if(soldOrder.items[j] == null)
                     {
                         continue;
                     }
@@ -224,7 +222,7 @@ public class ShopCounter : Singleton<ShopCounter>
                 completedOrders++;
                 // Removes the order by reference, so TryFreeSlot must return the same ItemOrder
                 // instance that was added to pendingOrders.
-                pendingOrders.Remove(slot);
+                pendingOrders.Remove(soldOrder);
             }
         }
     }
@@ -274,7 +272,7 @@ public class ShopCounter : Singleton<ShopCounter>
         float bestDistance = float.PositiveInfinity;
         for (int i = 0; i < slotCache.Count; i++)
         {
-            float d = (slotCache[i].transform.position - itemPosition).sqrMagnitude;
+            float d = (slotCache[i].position - itemPosition).sqrMagnitude;
             // Strict comparison, so on equal distances the slot listed first wins.
             if(bestDistance > d)
             {
