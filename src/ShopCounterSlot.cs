@@ -18,7 +18,7 @@ public class ShopCounterSlot : MonoBehaviour
 
     private Collider[] colliderCache = new Collider[8];
     private List<Item> expectedItems = new List<Item>(10);
-    private List<Item> test = new List<Item>(10);
+    private List<Item> matchedItems = new List<Item>(10);
 
     private void Awake()
     {
@@ -66,7 +66,7 @@ public class ShopCounterSlot : MonoBehaviour
         // from it.
         int cnt = Physics.OverlapBoxNonAlloc(transform.position, size * 0.5f, colliderCache, Quaternion.identity, LayerMask.GetMask("GameplayPhysics"));
         expectedItems.Clear();
-        test.Clear();
+        matchedItems.Clear();
 
         for (int i = 0; i < order.items.Length; i++)
         {
@@ -92,7 +92,7 @@ public class ShopCounterSlot : MonoBehaviour
                 if(item.shape == expectedItems[j].shape && item.color == expectedItems[j].color)
                 {
                     expectedItems.RemoveAt(j);
-                    test.Add(item);
+                    matchedItems.Add(item);
                     break;
                 }
             }
@@ -100,9 +100,9 @@ public class ShopCounterSlot : MonoBehaviour
 
         if(expectedItems.Count == 0)
         {
-            for (int i = 0; i < test.Count; i++)
+            for (int i = 0; i < matchedItems.Count; i++)
             {
-                var el = test[i];
+                var el = matchedItems[i];
                 if (el == null)
                 {
                     continue;
@@ -119,7 +119,7 @@ public class ShopCounterSlot : MonoBehaviour
                 // Spreads the items 1.5 units apart per index in front of the NPC, upwards from each
                 // item's current height.
                 Vector3 offset = npc.transform.position + npc.transform.forward + Vector3.up * i * 1.5f;
-                offset = new Vector3(offset.x, test[i].transform.position.y + i * 1.5f, offset.z);
+                offset = new Vector3(offset.x, el.transform.position.y + i * 1.5f, offset.z);
                 el.transform.position = offset;
             }
 
