@@ -37,16 +37,16 @@ public class AudioSample : ScriptableObject
 		get { return m_Loop; }
 	}
 
-	private bool sorted;
+	private bool filtered;
 	public AudioClip PickClip()
 	{
 		if (m_Sources == null)
 		{
 			return null;
 		}
-		if (!sorted)
+		if (!filtered)
 		{
-			sorted = true;
+			filtered = true;
 			// Null clips are dropped once, on the first pick, and the filtered array replaces the
 			// serialized one.
 			m_Sources = m_Sources.Where(c => c != null).ToArray();
@@ -62,6 +62,6 @@ public class AudioSample : ScriptableObject
 	public float PickPitch()
 	{
 		// Uniform pitch between min and max, which is 0.95 to 1.05 by default.
-		return Mathf.Lerp(m_MinPitch, m_MaxPitch, UnityEngine.Random.value);
+		return Mathf.Lerp(m_MinPitch, m_MaxPitch, Random.value);
 	}
 }
