@@ -39,8 +39,7 @@ public class Item : MonoBehaviour
 
     public Item Spawn(Vector3 pos, Transform parent)
     {
-        Item i = Instantiate(this, pos, Quaternion.identity, parent);
-        return i;
+        return Instantiate(this, pos, Quaternion.identity, parent);
     }
 
     /// <summary>

@@ -137,14 +137,9 @@ public class OutlineManager : Singleton<OutlineManager>
 				}
 			}
 		}
-		var count = 0;
 		foreach (var item in Item.All)
 		{
-			var result = item.SetOutline(itemFilter.Any(f => f.color == item.color && f.shape == item.shape));
-			if (result)
-			{
-				count++;
-			}
+			item.SetOutline(itemFilter.Any(f => f.color == item.color && f.shape == item.shape));
 		}
 	}
 
