@@ -27,7 +27,7 @@ public class BundleGridDecorator : MonoBehaviour
             }
 
             var item = bundle.items[i];
-            icons[i].sprite = uiData.GetShapeIcon(bundle.items[i].shape);
+            icons[i].sprite = uiData.GetShapeIcon(item.shape);
             icons[i].color = uiData.GetIconColor(item.color);
         }
 

@@ -32,7 +32,7 @@ public class Dynamite : MonoBehaviour
 
 		// Only colliders on the GameplayPhysics layer are pushed. Kinematic bodies are skipped
 		// because forces do not move them.
-		var hits = Physics.OverlapSphere (transform.position, radius, LayerMask.GetMask(new string[] {"GameplayPhysics"}));
+		var hits = Physics.OverlapSphere (transform.position, radius, LayerMask.GetMask("GameplayPhysics"));
 		foreach (var col in hits)
 		{
 			var body = col.GetComponent<Rigidbody> ();

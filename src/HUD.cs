@@ -55,7 +55,7 @@ public class HUD : Singleton<HUD>
         if(Input.GetKeyDown(KeyCode.Escape))
         { 
             System.GC.Collect();
-            UnityEngine.SceneManagement.SceneManager.LoadScene(0);
+            SceneManager.LoadScene(0);
             return;
         }
 
@@ -118,7 +118,7 @@ public class HUD : Singleton<HUD>
     {
         Time.timeScale = 1f;
         System.GC.Collect();
-        UnityEngine.SceneManagement.SceneManager.LoadScene(1);
+        SceneManager.LoadScene(1);
     }
 
     string GetScoreText()

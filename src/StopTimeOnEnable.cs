@@ -8,6 +8,6 @@ public class StopTimeOnEnable : MonoBehaviour
     private void OnEnable()
     {
         // Scaled time and physics halt, while Update and unscaled time keep running.
-        Time.timeScale = 0.000f;
+        Time.timeScale = 0f;
     }
 }
